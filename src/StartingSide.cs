@@ -1,0 +1,5 @@
+public enum StartingSide
+{
+    Left,
+    Right
+}
