@@ -18,7 +18,7 @@ foreach (var patch in patches.SequencedObjects.Take(4))
 foreach (var childsOnly in new[] { false, true })
 {
     var fences = Scenes.Fences(StartingSide.Left, childsOnly);
-    var parts = fences.ObjectsToPlace.SelectMany(fence => fence.transform.GetComponentsInChildren<Transform>().Skip(childsOnly ? 1 : 0)).ToArray();
+    var parts = Scenes.Parts(fences.ObjectsToPlace, childsOnly);
     Scenes.Walk(fences, 11);
     Debug.Log($"Landed at {string.Join(", ", parts.Select(part => part.position))}; progress {GameManager.Instance.LevelProgress:F4}");
 }

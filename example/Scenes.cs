@@ -42,6 +42,10 @@ public static class Scenes
         for (var player = fences.RefrenceObject; player.position.z < toZ; Engine.Frame(0.25f)) player.position.z += 0.25f;
     }
 
+    // What flies and lands: the items themselves or, with childsOnly, their planks.
+    public static Transform[] Parts(IEnumerable<GameObject> items, bool childsOnly) =>
+        items.SelectMany(item => item.transform.GetComponentsInChildren<Transform>().Skip(childsOnly ? 1 : 0)).ToArray();
+
     public static PromoIcon2 Icon()
     {
         var icon = New<CanvasGroup>().gameObject.AddComponent<PromoIcon2>();

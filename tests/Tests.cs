@@ -39,9 +39,8 @@ public class PlacingFencesTests
         var events = new List<string>();
         fences.MidWayEvent.AddListener(() => events.Add("MidWay " + fences.currentObjectToPlace));
         fences.EndEvent.AddListener(() => events.Add("End " + fences.currentObjectToPlace));
-        Func<GameObject, IEnumerable<Transform>> parts = item => item.transform.GetComponentsInChildren<Transform>().Skip(childsOnly ? 1 : 0);
-        var moving = fences.ObjectsToPlace.SelectMany(parts).ToArray();
-        var slots = fences.LeftArray.Concat(fences.RightArray).OrderBy(slot => slot.transform.position.z).SelectMany(parts);
+        var moving = Scenes.Parts(fences.ObjectsToPlace, childsOnly);
+        var slots = Scenes.Parts(fences.LeftArray.Concat(fences.RightArray).OrderBy(slot => slot.transform.position.z), childsOnly);
         // The first fence is placed in the frame at 1.25; its planks start 0.6, 0.9 and 1.2 s later.
         foreach (var (z, started) in childsOnly ? new[] { (1.5f, 0), (1.75f, 1), (2f, 2), (2.25f, 3) } : [(1.25f, 1)])
         {
