@@ -1,4 +1,4 @@
-// Stand-in for DOTween: tweens that Engine.Frame advances, from their value after the delay to the end value.
+// Stand-in for DOTween: linear tweens that Engine.Frame advances, after their delay.
 using UnityEngine;
 
 namespace DG.Tweening;
