@@ -1,4 +1,4 @@
-using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -57,7 +57,11 @@ public static class Scenes
     public static PromoServer PromoServer()
     {
         var server = new PromoServer();
-        HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port);
+        WWW.client = new(new SocketsHttpHandler
+        {
+            ConnectCallback = (_, _) => new(new TcpClient("127.0.0.1", server.Port).GetStream()),
+            SslOptions = { RemoteCertificateValidationCallback = (_, cert, _, _) => cert.Equals(server.Certificate) }
+        });
         return server;
     }
 

@@ -17,9 +17,9 @@ public class PromoIcon2 : MonoBehaviour {
     public static double pickGame = 0;
 
 	//Corss promo XML data file path
-	string crossPromoXMLUrlIOS = "http://promo.example/ads/ios_icon2.xml";
-	string crossPromoXMLUrlWeb = "http://promo.example/ads/android_icon2.xml";
-	string crossPromoXMLUrlAndroid = "http://promo.example/ads/android_icon2.xml";
+	string crossPromoXMLUrlIOS = "https://promo.example/ads/ios_icon2.xml";
+	string crossPromoXMLUrlWeb = "https://promo.example/ads/android_icon2.xml";
+	string crossPromoXMLUrlAndroid = "https://promo.example/ads/android_icon2.xml";
 
 	//Number of the games in the list where the add is placed.
 	int countAds = 3;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: what the scripts call, and Engine.Frame, which runs a frame as Unity does.
+// Stand-in for the Unity engine: what the scripts call, and Engine.Frame, a frame as in Unity.
 using System.Collections;
 using System.Reflection;
 using System.Text;
@@ -14,7 +14,6 @@ public static class Engine
     public static void Frame(float deltaTime)
     {
         Time.deltaTime = deltaTime;
-        // As in Unity: Start once before the first Update, then Update, tweens and coroutines.
         foreach (var behaviour in behaviours.ToArray())
             if (behaviour.enabled && !behaviour.started)
             {
@@ -48,7 +47,7 @@ public static class Engine
     }
 
     internal static object Call(MonoBehaviour behaviour, string method) => behaviour.GetType()
-        .GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        .GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
         ?.Invoke(behaviour, null);
 }
 
@@ -178,9 +177,11 @@ public class Texture
 
 public class WWW
 {
+    // Set by the host.
+    public static HttpClient client = new();
     readonly Task<byte[]> download;
 
-    public WWW(string url) => download = new HttpClient().GetByteArrayAsync(url);
+    public WWW(string url) => download = client.GetByteArrayAsync(url);
 
     public bool isDone => download.IsCompleted;
     public float progress => isDone ? 1f : 0f;

@@ -1,11 +1,16 @@
-// Stand-in for the cross-promotion ad server: serves promo/ on 127.0.0.1 to the game, through a proxy setting.
+// Stand-in for the promo ad server: serves promo/ over HTTPS on 127.0.0.1.
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 
 public class PromoServer : IDisposable
 {
     readonly TcpListener listener = new(IPAddress.Loopback, 0);
+    public readonly X509Certificate2 Certificate =
+        new CertificateRequest("CN=promo.example", ECDsa.Create(), HashAlgorithmName.SHA256).CreateSelfSigned(DateTimeOffset.Now, DateTimeOffset.MaxValue);
 
     public PromoServer()
     {
@@ -20,15 +25,14 @@ public class PromoServer : IDisposable
         while (true)
         {
             using var client = await listener.AcceptTcpClientAsync();
-            var stream = client.GetStream();
+            var stream = new SslStream(client.GetStream());
+            await stream.AuthenticateAsServerAsync(Certificate);
             var reader = new StreamReader(stream);
-            // As to a proxy, the request names the whole address, whatever its host.
-            var file = Path.Combine(AppContext.BaseDirectory, "promo", (await reader.ReadLineAsync()).Split(' ')[1].Split('/', 4)[3]);
+            var file = Path.Join(AppContext.BaseDirectory, "promo", (await reader.ReadLineAsync()).Split(' ')[1]);
             while (await reader.ReadLineAsync() is { Length: > 0 }) { }
-            var body = File.Exists(file) ? File.ReadAllBytes(file) : null;
-            var head = body == null ? "404 Not Found\r\nContent-Length: 0" : "200 OK\r\nContent-Length: " + body.Length;
-            await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 " + head + "\r\n\r\n"));
-            await stream.WriteAsync(body ?? []);
+            var body = File.ReadAllBytes(file);
+            await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\nContent-Length: " + body.Length + "\r\n\r\n"));
+            await stream.WriteAsync(body);
         }
     }
 
