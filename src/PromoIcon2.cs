@@ -97,7 +97,7 @@ public class PromoIcon2 : MonoBehaviour {
 	{
 		WWW www = new WWW (thumbURL);
 		yield return www;
-		if( www.progress == 1f )
+		if( www.progress == 1f && www.error == null )
 		{
             promoImage.texture = www.texture;
             GetComponent<CanvasGroup>().alpha = 1f;
