@@ -80,14 +80,14 @@ public class PromoIcon2 : MonoBehaviour {
 				thumbURL = node.SelectSingleNode ("thumbURL").InnerText;
 				link = node.SelectSingleNode ("Link").InnerText;
 
-				if (link.Contains(Application.identifier.ToString()))
+				if (link.Contains(Application.identifier))
 				{
 					Debug.Log("zalrefen icon name matched");
 					StartCoroutine(Start());
 					return;
 				}
 
-				Debug.Log("starting thumb setting : " + thumbURL.ToString());
+				Debug.Log("starting thumb setting : " + thumbURL);
 				StartCoroutine("setThumb");
 			}
 		}
