@@ -21,12 +21,12 @@ using DG.Tweening;
             
             Current++;
             GameManager.Instance.LevelProgressBar(1f / 63f);
-            Parent = self.transform.parent.transform.Find("Parent").gameObject;
+            Parent = self.transform.parent.Find("Parent").gameObject;
             Parent.transform.DOScale(TargetScale, 1f).OnComplete(() =>
             {
                 
                 // The exit closes only after the one-second growth finishes.
-                self.transform.parent.transform.Find("Exit").GetComponent<BoxCollider>().enabled = false;
+                self.transform.parent.Find("Exit").GetComponent<BoxCollider>().enabled = false;
             });
             // Equality fires once: with 5 sequenced objects, the 4th activation completes the
             // level.
